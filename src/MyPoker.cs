@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using MediaPortal.GUI.Library;
 using MediaPortal.Profile;
-using MediaPortal.Player;
 using MediaPortal.Util;
 
 namespace GUIPoker

@@ -176,13 +176,13 @@ namespace GUIPoker
             if ((sameface[1] == sameface[2]) && (sameface[3] == sameface[4]))
             { score = 2; return score; }
 
-            if ((sameface[0] > 9) && (sameface[0] == sameface[1]))
+            if ((sameface[0] > 10) && (sameface[0] == sameface[1]))
             { score = 1; return score; }
-            if ((sameface[1] > 9) && (sameface[1] == sameface[2]))
+            if ((sameface[1] > 10) && (sameface[1] == sameface[2]))
             { score = 1; return score; }
-            if ((sameface[2] > 9) && (sameface[2] == sameface[3]))
+            if ((sameface[2] > 10) && (sameface[2] == sameface[3]))
             { score = 1; return score; }
-            if ((sameface[3] > 9) && (sameface[3] == sameface[4]))
+            if ((sameface[3] > 10) && (sameface[3] == sameface[4]))
             { score = 1; return score; }
             score = -1;
             return score;
