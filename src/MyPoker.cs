@@ -13,7 +13,7 @@ namespace GUIPoker
         {
             waitTime = 100
         }
-		private float timeCount;
+		private int timeCount;
         private int money=100;
         private int bet ;
         private int turn_left=100;
@@ -160,7 +160,7 @@ namespace GUIPoker
         {
             if ((_isdrawfinish) && (_isStarted))
             {
-                if ((action.wID == MediaPortal.GUI.Library.Action.ActionType.REMOTE_0) && (_isdrawfinish))
+                if ((action.wID == MediaPortal.GUI.Library.Action.ActionType.REMOTE_0) && (_isdrawfinish) && (!_isfirsttime || ((money > 0) && (turn_left > 0))))
                 {
                     drawGame();
                 }
@@ -190,7 +190,7 @@ namespace GUIPoker
         }
         private void renderCards()
         {
-             if (Environment.TickCount - timeCount > 200f)
+             if ((uint)(Environment.TickCount - timeCount) > 200)
             {
                 timeCount = Environment.TickCount;
                 curentCard++;
@@ -234,8 +234,11 @@ namespace GUIPoker
            for (int i = 0; i < 5;i++) 
            {
                GUIControl.ShowControl(GetID, ((int)Controls.btnheld1 + i));
+               GUIControl.HideControl(GetID, ((int)Controls.txtheld1 + i));
+               heldCards[i] = false;
                setCard((1 + i),0,false);
            }
+           _isfirsttime = true;
            GUIControl.ShowControl(GetID, (int)Controls.btn_deal);
            GUIControl.EnableControl(GetID, (int)Controls.btn_deal);
            GUIControl.ShowControl(GetID, (int)Controls.btn_bet);
@@ -250,7 +253,7 @@ namespace GUIPoker
         }
         private void testEndGame()
         {
-          if ((money < 1) || (turn_left<1))
+          if (!_isfirsttime && ((money < 1) || (turn_left<1)))
                 GUIControl.DisableControl(GetID, (int)Controls.btn_deal);
         }
         private void showScore() {
@@ -309,7 +312,7 @@ namespace GUIPoker
 					{
 						drawGame();
 					}
-					if ((iControl == (int)Controls.btn_bet) && (_isdrawfinish))
+					if ((iControl == (int)Controls.btn_bet) && (_isdrawfinish) && (_isfirsttime))
 					{
 						bet++;
 						if (bet > 9) bet = 1;
@@ -344,6 +347,7 @@ namespace GUIPoker
                 {
                     int addmoney=int.Parse(xmlreader.GetValue("myPoker", "money"));
                     money += addmoney;
+                    if ((money > 0) && (turn_left > 0)) GUIControl.EnableControl(GetID, (int)Controls.btn_deal);
                     
                     showScore();
                 }

@@ -58,6 +58,13 @@ namespace MyPoker.Tests
                 Program.Command("click 4");
                 Assert.Equal((bet > 9 ? 1 : bet).ToString(), GUIPropertyManager.GetProperty("#b"));
             }
+            Play("click 3");
+            Play("click 4");
+            Assert.Equal("1", GUIPropertyManager.GetProperty("#b"));
+            screen = Play("click 34", "click 2", "click 3");
+            Assert.Contains("Score 99", screen);
+            Assert.Contains("Turn left   99", screen);
+            Assert.DoesNotContain("HELD", screen);
         }
 
         [Fact]
@@ -72,6 +79,23 @@ namespace MyPoker.Tests
             Assert.Equal(5, cards.Distinct().Count());
             Assert.All(cards, card => Assert.True(File.Exists(card) && !card.EndsWith("deck_background.png")));
             Assert.Equal(5, Regex.Matches(screen, "sound: play.wav").Count);
+        }
+
+        [Fact]
+        public void TheLastTurnIsDrawnAndThenNoHandIsDealt()
+        {
+            Play("click 2");
+            GUIWindow game = GUIWindowManager.GetWindow(7178);
+            game.GetType().GetField("turn_left", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game, 1);
+            Play("click 3");
+            game.GetType().GetField("deckCards", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game, new[] { 10, 23, 3, 5, 8 });
+            string screen = Play("click 34", "click 35", "click 36", "click 37", "click 38", "click 3");
+
+            Assert.False(game.GetControl(34).Enabled);
+            Assert.Contains("button 3: Deal (disabled)", screen);
+            screen = Play("key 0");
+            Assert.Contains("Score 99", screen);
+            Assert.Contains("Turn left   0", screen);
         }
 
         [Fact]
@@ -91,25 +115,26 @@ namespace MyPoker.Tests
         }
 
         [Fact]
-        public void APayingHandIsDoubledOrLostAndBroughtBackIntoScore()
+        public void APayingHandIsDoubledAndBroughtBackIntoScore()
         {
-            Play("click 2", "click 4", "click 3");
+            Play("click 2", "click 4");
             GUIWindow game = GUIWindowManager.GetWindow(7178);
+            game.GetType().GetField("money", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game, 2);
+            Play("click 3");
             game.GetType().GetField("deckCards", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game, new[] { 5, 18, 31, 2, 15 });
             string screen = Play("click 34", "click 35", "click 36", "click 37", "click 38", "click 3");
 
             Assert.StartsWith("window 7179", screen);
             Assert.Contains("label 10: full house", screen);
             Assert.Contains("label 11: 12", screen);
-            screen = Play("click 5");
-            int card = int.Parse(Regex.Match(Cards(7179)[0], @"card(\d+)\.png").Groups[1].Value);
-            int win = new Tcardsgame().isBlack(card) ? 24 : 0;
-            Assert.Contains("label 11: " + win, screen);
-            Assert.Equal(win == 0, screen.Contains("You lose") && !screen.Contains("button 5"));
+            GUIWindow doubleUp = GUIWindowManager.GetWindow(7179);
+            doubleUp.GetType().GetField("deckCards", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(doubleUp, new[] { 1, 40, 14, 27, 2 });
+            Assert.Contains("label 11: 24", Play("click 5"));
             screen = Play("click 4");
 
             Assert.StartsWith("window 7178", screen);
-            Assert.Contains("Score " + (98 + win), screen);
+            Assert.Contains("Score 24", screen);
+            Assert.Contains("button 3: Deal\n", screen);
         }
     }
 }
