@@ -27,6 +27,11 @@ namespace MyPoker.Tests
             return Program.Screen();
         }
 
+        private static void SetField(GUIWindow window, string name, object value)
+        {
+            window.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(window, value);
+        }
+
         private static string[] Cards(int windowId)
         {
             GUIWindow window = GUIWindowManager.GetWindow(windowId);
@@ -86,9 +91,9 @@ namespace MyPoker.Tests
         {
             Play("click 2");
             GUIWindow game = GUIWindowManager.GetWindow(7178);
-            game.GetType().GetField("turn_left", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game, 1);
+            SetField(game, "turn_left", 1);
             Play("click 3");
-            game.GetType().GetField("deckCards", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game, new[] { 10, 23, 3, 5, 8 });
+            SetField(game, "deckCards", new[] { 10, 23, 3, 5, 8 });
             string screen = Play("click 34", "click 35", "click 36", "click 37", "click 38", "click 3");
 
             Assert.False(game.GetControl(34).Enabled);
@@ -119,16 +124,16 @@ namespace MyPoker.Tests
         {
             Play("click 2", "click 4");
             GUIWindow game = GUIWindowManager.GetWindow(7178);
-            game.GetType().GetField("money", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game, 2);
+            SetField(game, "money", 2);
             Play("click 3");
-            game.GetType().GetField("deckCards", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(game, new[] { 5, 18, 31, 2, 15 });
+            SetField(game, "deckCards", new[] { 5, 18, 31, 2, 15 });
             string screen = Play("click 34", "click 35", "click 36", "click 37", "click 38", "click 3");
 
             Assert.StartsWith("window 7179", screen);
             Assert.Contains("label 10: full house", screen);
             Assert.Contains("label 11: 12", screen);
             GUIWindow doubleUp = GUIWindowManager.GetWindow(7179);
-            doubleUp.GetType().GetField("deckCards", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(doubleUp, new[] { 1, 40, 14, 27, 2 });
+            SetField(doubleUp, "deckCards", new[] { 1, 40, 14, 27, 2 });
             Assert.Contains("label 11: 24", Play("click 5"));
             screen = Play("click 4");
 
