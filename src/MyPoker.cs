@@ -17,7 +17,7 @@ namespace GUIPoker
         private int money=100;
         private int bet ;
         private int turn_left=100;
-		private int curentCard;
+		private int currentCard;
         private bool canDraw;
         private bool _isStarted;
         private bool _iswin;
@@ -48,7 +48,7 @@ namespace GUIPoker
             btnheld4=37,
             btnheld5=38 
         }
-        #region iSetupForm Members
+        #region ISetupForm Members
 
         public MyPoker()
         {
@@ -167,23 +167,23 @@ namespace GUIPoker
 
                 if (action.wID == MediaPortal.GUI.Library.Action.ActionType.REMOTE_1)
                 {
-                    togleHeld(0);
+                    toggleHeld(0);
                 }
                 if (action.wID == MediaPortal.GUI.Library.Action.ActionType.REMOTE_2)
                 {
-                    togleHeld(1);
+                    toggleHeld(1);
                 }
                 if (action.wID == MediaPortal.GUI.Library.Action.ActionType.REMOTE_3)
                 {
-                    togleHeld(2);
+                    toggleHeld(2);
                 }
                 if (action.wID == MediaPortal.GUI.Library.Action.ActionType.REMOTE_4)
                 {
-                    togleHeld(3);
+                    toggleHeld(3);
                 }
                 if (action.wID == MediaPortal.GUI.Library.Action.ActionType.REMOTE_5)
                 {
-                    togleHeld(4);
+                    toggleHeld(4);
                 }
             }
             base.OnAction(action);
@@ -193,12 +193,12 @@ namespace GUIPoker
              if ((uint)(Environment.TickCount - timeCount) > 200)
             {
                 timeCount = Environment.TickCount;
-                curentCard++;
-                if ((curentCard > 0) && (curentCard < 6))
+                currentCard++;
+                if ((currentCard > 0) && (currentCard < 6))
                 {
-                    setCard(curentCard, deckCards[curentCard - 1], true);
+                    setCard(currentCard, deckCards[currentCard - 1], true);
                 }
-                if (curentCard > 5)
+                if (currentCard > 5)
                 {
                     _isdrawfinish = true;
                     testDrawState();
@@ -206,7 +206,7 @@ namespace GUIPoker
             }
 
         }
-        private bool testIFWin() { 
+        private bool testIfWin() { 
 
             int res=pokercards.calcScore(deckCards);
             if (res > 0)
@@ -226,7 +226,7 @@ namespace GUIPoker
             _isfirsttime = true;
             for (int i = 0; i < 5; i++)
             {GUIControl.HideControl(GetID, (int)(29 + i)); heldCards[i] = false;}
-            testIFWin();
+            testIfWin();
 
         }
         private void newGame()
@@ -249,7 +249,7 @@ namespace GUIPoker
 		   money=100;
 		   turn_left=100;
 		   showScore();
-           pokercards.suffle();
+           pokercards.shuffle();
         }
         private void testEndGame()
         {
@@ -267,7 +267,7 @@ namespace GUIPoker
             int i;
             if (_isfirsttime)
             {
-                pokercards.suffle();
+                pokercards.shuffle();
                 money -= bet;
                 turn_left--;
 
@@ -290,7 +290,7 @@ namespace GUIPoker
             testEndGame();
             canDraw = true;
             _isdrawfinish = false;
-            curentCard = 0;
+            currentCard = 0;
             showScore();
         }
         public override bool OnMessage(GUIMessage message)
@@ -320,14 +320,14 @@ namespace GUIPoker
 					}
 					for (var i = 0; i < 5; i++)
 						if (iControl == (int)Controls.btnheld1 + i)
-							togleHeld(i);
+							toggleHeld(i);
                     
                     break;
             }
             return base.OnMessage(message);
         }
 
-        private void togleHeld(int index)
+        private void toggleHeld(int index)
         { 
             if (!heldCards[index])
             {

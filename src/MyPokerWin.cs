@@ -118,7 +118,7 @@ namespace GUIPoker
             GUIControl.ShowControl(GetID, (int)Controls.btn_black);
             GUIControl.ShowControl(GetID, (int)Controls.btn_red);
 
-            pokercards.suffle();
+            pokercards.shuffle();
             turn = 0;
             for (int i = 1; i < 6; i++)
             {

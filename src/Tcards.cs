@@ -31,7 +31,7 @@ namespace GUIPoker
             if ((suit == 0) || (suit == 3)) return true;
             return false;
         }
-        public void suffle()
+        public void shuffle()
         {
             int i, temp, first, second;
             Random rand = new Random();

@@ -44,7 +44,7 @@ namespace MyPoker.Tests
             Tcardsgame cards = new Tcardsgame();
             HashSet<int> dealt = new HashSet<int>();
 
-            cards.suffle();
+            cards.shuffle();
             for (int i = 0; i < 52; i++)
                 Assert.True(dealt.Add(cards.getCard()));
             Assert.Equal(52, dealt.Count);
