@@ -74,9 +74,9 @@ namespace GUIPoker
 					}
                     break;
                 case GUIMessage.MessageType.GUI_MSG_WINDOW_DEINIT:
-                    using (Settings xmlreader = new Settings("myPoker.xml"))
+                    using (Settings xmlwriter = new Settings("myPoker.xml"))
                     {
-                        xmlreader.SetValue("myPoker", "money", winscore.ToString());
+                        xmlwriter.SetValue("myPoker", "money", winscore.ToString());
                     }
                     break;
 

@@ -99,15 +99,15 @@ namespace GUIPoker
             if (scor == 1) res = "jacks or better";
             return res;
         }
-        public int calcScore(int[] index)
+        public int calcScore(int[] cards)
         {
             int score = 0;
             bool samesuit = true;
-            int suit = getSuit(index[0]);
+            int suit = getSuit(cards[0]);
 
             for (int i = 1; i < 5; i++)
             {
-                if (suit != getSuit(index[i]))
+                if (suit != getSuit(cards[i]))
                 {
                     samesuit = false;
                     break;
@@ -118,7 +118,7 @@ namespace GUIPoker
 
             for (int i = 0; i < 5; i++)
             {
-                sameface[i] = getFace(index[i]);
+                sameface[i] = getFace(cards[i]);
             }
 
             Array.Sort(sameface);
@@ -132,11 +132,11 @@ namespace GUIPoker
                 }
             }
 
-            bool cond = straight && sameface[4] == 14;
+            bool aceHighStraight = straight && sameface[4] == 14;
             if (!straight && sameface[0] == 2 && sameface[1] == 3 && sameface[2] == 4 && sameface[3] == 5 && sameface[4] == 14)
                 straight = true;
 
-            if (cond)
+            if (aceHighStraight)
             {//10 
                 if (samesuit) { score = 10; return score; }
             }
