@@ -82,7 +82,7 @@ namespace GUIPoker
 
         public int GetWindowId()
         {
-            return (int)7178;
+            return 7178;
         }
 
         public bool DefaultEnabled()
@@ -110,7 +110,7 @@ namespace GUIPoker
         {
             get
             {
-                return (int)7178;
+                return 7178;
             }
             set
             {
@@ -130,7 +130,7 @@ namespace GUIPoker
         }
         private void setCard(int cardNum, int cardType, bool playSound)
         {
-            GUIImage MyImageControl = (GUIImage)GetControl((int)(23 + cardNum));
+            GUIImage MyImageControl = (GUIImage)GetControl(23 + cardNum);
 
             if (cardType == 0)
             {
@@ -139,8 +139,7 @@ namespace GUIPoker
             
             if (cardType > 0)
             {
-                string pic = cardType.ToString().Trim();
-                MyImageControl.SetFileName(GUIGraphicsContext.Skin + string.Format(@"\media\poker\card{0}.png", pic));
+                MyImageControl.SetFileName(GUIGraphicsContext.Skin + string.Format(@"\media\poker\card{0}.png", cardType));
                 if (playSound)
                 {
                     Utils.PlaySound(GUIGraphicsContext.Skin + @"\media\poker\play.wav", false, true);
@@ -225,7 +224,7 @@ namespace GUIPoker
             if (_isfirsttime) { _isfirsttime = false; return; }
             _isfirsttime = true;
             for (int i = 0; i < 5; i++)
-            {GUIControl.HideControl(GetID, (int)(29 + i)); heldCards[i] = false;}
+            {GUIControl.HideControl(GetID, (int)Controls.txtheld1 + i); heldCards[i] = false;}
             testIfWin();
 
         }
@@ -345,8 +344,7 @@ namespace GUIPoker
                 _iswin = false;
                 using (Settings xmlreader = new Settings("myPoker.xml"))
                 {
-                    int addmoney=int.Parse(xmlreader.GetValue("myPoker", "money"));
-                    money += addmoney;
+                    money += int.Parse(xmlreader.GetValue("myPoker", "money"));
                     if ((money > 0) && (turn_left > 0)) GUIControl.EnableControl(GetID, (int)Controls.btn_deal);
                     
                     showScore();

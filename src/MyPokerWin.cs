@@ -32,7 +32,7 @@ namespace GUIPoker
         {
             get
             {
-                return (int)7179;
+                return 7179;
             }
             set
             {
@@ -129,7 +129,7 @@ namespace GUIPoker
         }
         private void setCard(int cardNum, int cardType, bool playSound)
         {
-            GUIImage MyImageControl = (GUIImage)GetControl((int)(23 + cardNum));
+            GUIImage MyImageControl = (GUIImage)GetControl(23 + cardNum);
 
             if (cardType == 0)
             {
@@ -138,8 +138,7 @@ namespace GUIPoker
             
             if (cardType > 0)
             {
-                string pic = cardType.ToString().Trim();
-                MyImageControl.SetFileName(GUIGraphicsContext.Skin + string.Format(@"\media\poker\card{0}.png", pic));
+                MyImageControl.SetFileName(GUIGraphicsContext.Skin + string.Format(@"\media\poker\card{0}.png", cardType));
                 if (playSound)
                 {
                     Utils.PlaySound(GUIGraphicsContext.Skin + @"\media\poker\play.wav", false, true);

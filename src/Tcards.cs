@@ -70,8 +70,7 @@ namespace GUIPoker
         }
         public int getSuit(int card)
         {
-            int suit = (int)(card - 1) / 13;
-            return suit;
+            return (card - 1) / 13;
         }
         public int getFace(int card)
         {
