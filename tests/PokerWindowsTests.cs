@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using GUIPoker;
 using MediaPortal;
 using MediaPortal.GUI.Library;
 using Xunit;
